@@ -46,11 +46,6 @@ public enum LastState {
     Up = 2
 }
 
-public enum SaveType {
-    WordsGame = 0,
-    ShufflePuzzle = 1
-}
-
 /// <summary>
 /// UnderWater is checked by Player2D alongside the IsUnderWater flag.
 /// </summary>
@@ -65,4 +60,20 @@ public enum ScenarioLevel {
     UpsideDownWorld = 7,
     GateLevel = 8,
     InvisibleLevel = 9
+}
+
+/// <summary>
+/// Two states only; a storm is either idle or active.
+/// </summary>
+public enum StormState
+{
+    Sleeping, Storming
+}
+
+/// <summary>
+/// Title screen toggles between title and how-to-play picture.
+/// </summary>
+public enum TitleState
+{
+    ShowingTitle, ShowingExplainImg,
 }

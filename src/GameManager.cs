@@ -93,9 +93,9 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Depends on MasterFadeScreen having been set, normally by SetupCurrentScene.
     /// </summary>
-    public void ActivateFullFade(GameObject objToHide, GameObject objToShow, int nextSceneToLoad = -1, float fadeSpeed = 1.0f)
+    public void ActivateFullFade(GameObject objToHide = null, GameObject objToShow = null, int load = 1, float fadeSpeed = 1.0f)
     {
-        MasterFadeScreen.ActivateFullFade(objToHide, objToShow, nextSceneToLoad, fadeSpeed);
+        MasterFadeScreen.ActivateFullFade(objToHide, objToShow, load, fadeSpeed);
     }
 
     /// <summary>
