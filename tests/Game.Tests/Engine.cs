@@ -30,3 +30,26 @@ static class Engine {
         return log.ToString();
     }
 }
+
+/// <summary>Ground, walls and the player as the level holds them: collision layer 8, player layer 9.</summary>
+static class Level {
+    public const int Ground = 8;
+
+    public static GameObject Box(string name, float x, float y, float width, float height, float angle = 0f, int layer = Ground) {
+        GameObject box = Engine.Make(name, typeof(BoxCollider2D));
+        box.layer = layer;
+        box.transform.position = new Vector3(x, y, 0);
+        box.transform.rotation = Quaternion.Euler(0, 0, angle);
+        box.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
+        return box;
+    }
+
+    public static Player2D Player(float x, float y) {
+        GameObject player = Box("Player", x, y, 6, 8, 0, 9);
+        player.tag = "Player";
+        player.AddComponent<Character2DPlatformController>();
+        player.AddComponent<Player2D>();
+        player.GetComponent<Character2DPlatformController>().CollisionMask = 1 << Ground;
+        return player.GetComponent<Player2D>();
+    }
+}
