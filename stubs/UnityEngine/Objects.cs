@@ -127,6 +127,16 @@ namespace UnityEngine {
             return default;
         }
 
+        public T[] GetComponents<T>() {
+            var found = new List<T>();
+            foreach (Component component in _components) {
+                if (component is T match && !component._destroyed) {
+                    found.Add(match);
+                }
+            }
+            return found.ToArray();
+        }
+
         public Component GetComponent(Type type) {
             foreach (Component component in _components) {
                 if (type.IsInstanceOfType(component) && !component._destroyed) {

@@ -86,6 +86,9 @@ namespace UnityEngine {
             Build(SceneBuilders[index]);
         }
 
+        /// <summary>The objects of the scene that are active, in the order they were made.</summary>
+        public static IEnumerable<GameObject> ActiveObjects() => Objects.Where(go => !go._destroyed && go.activeInHierarchy).ToArray();
+
         internal static void RequestScene(int index) => _sceneToLoad = index;
 
         /// <summary>Takes the object out of the scene: it is never updated or found, its copies are live.</summary>
