@@ -28,7 +28,7 @@ public static class Program {
                 Run(words);
             }
             catch (Exception e) {
-                Console.WriteLine("? " + (e.InnerException ?? e).Message);
+                Console.WriteLine("? " + (e.InnerException ?? e));
             }
         }
     }
@@ -60,9 +60,15 @@ public static class Program {
                 Look();
                 break;
             case "show":
-                foreach (Component component in Find(words[1]).GetComponents<Component>()) {
+                foreach (Component component in Find(string.Join(" ", words.Skip(1))).GetComponents<Component>()) {
+                    if (component is Transform transform) {
+                        Console.WriteLine("Transform.position = " + transform.position + ", rotation = " + transform.rotation + ", localScale = " + transform.localScale);
+                    }
                     foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
                         Console.WriteLine(component.GetType().Name + "." + field.Name + " = " + Format(field.GetValue(component)));
+                    }
+                    foreach (PropertyInfo property in component is Transform ? new PropertyInfo[0] : component.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
+                        Console.WriteLine(component.GetType().Name + "." + property.Name + " = " + Format(property.GetValue(component)));
                     }
                 }
                 break;
@@ -173,7 +179,7 @@ public static class Program {
                 return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
         }
         Type type = value.GetType();
-        if (type.IsClass && type.IsSerializable) {
+        if (type.IsClass && Attribute.IsDefined(type, typeof(SerializableAttribute)) || type.IsValueType && value.ToString() == type.ToString()) {
             return "{ " + string.Join(", ", type.GetFields().Select(f => f.Name + " = " + Format(f.GetValue(value)))) + " }";
         }
         return Convert.ToString(value, CultureInfo.InvariantCulture);

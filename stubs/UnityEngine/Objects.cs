@@ -91,8 +91,11 @@ namespace UnityEngine {
                     AddComponent(require.m_Type);
                 }
             }
-            if (typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Slider).IsAssignableFrom(type)) {
+            if (typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Slider).IsAssignableFrom(type) || type == typeof(RectTransform)) {
                 MakeRectTransform();
+            }
+            if (type == typeof(RectTransform)) {
+                return transform;
             }
             var component = (Component)Activator.CreateInstance(type);
             Attach(component);
