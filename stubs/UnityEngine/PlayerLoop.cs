@@ -179,7 +179,7 @@ namespace UnityEngine {
         }
 
         /// <summary>Calls the named method, public or private, if the component has one.</summary>
-        public static object Send(MonoBehaviour behaviour, string message, params object[] args) {
+        internal static object Send(MonoBehaviour behaviour, string message, params object[] args) {
             MethodInfo method = FindMessage(behaviour.GetType(), message);
             if (method == null || behaviour._destroyed) {
                 return null;
@@ -340,7 +340,7 @@ namespace UnityEngine {
     }
 
     public enum KeyCode {
-        None, Space, LeftArrow, RightArrow, UpArrow, DownArrow
+        Space, LeftArrow, RightArrow, DownArrow
     }
 
     public enum TouchPhase {

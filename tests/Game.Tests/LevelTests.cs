@@ -342,6 +342,21 @@ public class LevelTests {
     }
 
     [Fact]
+    public void StartHintShowsAfterTheIntroAndClosingItResumesTheTimer() {
+        _watch.ProgressLevel();
+        PlayerLoop.Run(0.7f);
+        Assert.Null(GameObject.Find("StartHint"));
+        PlayerLoop.Run(0.2f);
+        PopupInfo hint = Find<PopupInfo>("StartHint");
+
+        _watch.IsAllowedToCountTimeScore = false;
+        hint.ResetThis();
+        Assert.True(_watch.IsAllowedToCountTimeScore);
+        Assert.Null(GameObject.Find("StartHint"));
+        Assert.NotNull(GameObject.Find("JumpHint"));
+    }
+
+    [Fact]
     public void RegionsButtonTogglesTheColliderPieceSprites() {
         SpriteRenderer[] regions = _watch.ColliderPieces[0].GetComponentsInChildren<SpriteRenderer>();
         Assert.All(regions, r => Assert.False(r.enabled));
