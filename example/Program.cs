@@ -51,6 +51,9 @@ public static class Program {
                 Input.MouseButtonHeld = false;
                 break;
             case "pointer":
+                if (words.Length > 3) {
+                    Input.mousePosition = (Vector2)Parse(words[3], typeof(Vector2));
+                }
                 Pointer(words[1], Find(words[2]));
                 break;
             case "call":
@@ -73,7 +76,7 @@ public static class Program {
                 }
                 break;
             default:
-                Console.WriteLine("? wait S | hold KEY S | press KEY | mouse | pointer down|up|enter|exit NAME | call NAME METHOD [ARGS] | look | show NAME | quit");
+                Console.WriteLine("? wait S | hold KEY S | press KEY | mouse | pointer down|up|enter|exit|drag NAME [X,Y] | call NAME METHOD [ARGS] | look | show NAME | quit");
                 break;
         }
     }
@@ -100,7 +103,8 @@ public static class Program {
                 case "up": (component as IPointerUpHandler)?.OnPointerUp(data); break;
                 case "enter": (component as IPointerEnterHandler)?.OnPointerEnter(data); break;
                 case "exit": (component as IPointerExitHandler)?.OnPointerExit(data); break;
-                default: throw new ArgumentException("pointer down|up|enter|exit NAME");
+                case "drag": (component as IDragHandler)?.OnDrag(data); break;
+                default: throw new ArgumentException("pointer down|up|enter|exit|drag NAME [X,Y]");
             }
         }
     }
@@ -139,6 +143,10 @@ public static class Program {
         if (type == typeof(Vector2)) {
             string[] parts = text.Split(',');
             return new Vector2(float.Parse(parts[0]), float.Parse(parts[1]));
+        }
+        if (type == typeof(Color)) {
+            float[] parts = text.Split(',').Select(float.Parse).ToArray();
+            return new Color(parts[0], parts[1], parts[2], parts[3]);
         }
         return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
