@@ -124,10 +124,10 @@ public static partial class Scenes {
 
         GameObject mover = Box("HorizontalMover", normal, 40, 80, 6, 6, 0);
         mover.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        mover.AddComponent<HorizontalMover>().TargetTransform = Make("MoverTarget", normal, 1, 80).transform;
+        mover.AddComponent<HorizontalMover>().TargetTransform = Make("MoverTarget", normal, -20, 80).transform;
         Pictured("Sun", normal, -100, 70).AddComponent<RotateElement>().RotationSpeed = 20f;
         Pictured("Boat", normal, 130, -95).AddComponent<ShakeScript>();
-        Pictured("Balloon", null, -60, 0).AddComponent<Character2DController>();
+        Pictured("Feather", null, -60, 0).AddComponent<Character2DController>().ControllerType = CharacterControllerType.WithGravity2WaysAndJump;
 
         // Hazards of the later levels: storm, rising water, the under-water corridor with the
         // flood's lowering water, the gate complex and the invisible level's own ground.

@@ -19,10 +19,10 @@ public class Character2DController : MonoBehaviour {
     }
 
     void Update() {
-        // No gravity.       
-        if (ControllerType == CharacterControllerType.NoGravity4Ways) {
+        // Gravity only for the gravity type.
+        if (ControllerType != CharacterControllerType.NoGravity4Ways) {
             Vector2 gravityAdd = Vector2.zero;
-            gravityAdd.y -= Gravity * Time.deltaTime;
+            gravityAdd.y += Gravity * Time.deltaTime;
             transform.Translate(gravityAdd);
         }
     }

@@ -102,8 +102,8 @@ public class Character2DPlatformController : RaycastController
         if (moveAmount.x < 0)
         {
             Debug.Log("checking left");
-            RaycastHit2D collisionCheck = Physics2D.Raycast(FacingPos, Vector2.right * (-1f), 5f, CollisionMask);
-            Debug.DrawRay(FacingPos, Vector2.right * (-1f) * 5f, Color.green);
+            RaycastHit2D collisionCheck = Physics2D.Raycast(FacingPos, Vector2.right * (-1f), Mathf.Abs(moveAmount.x), CollisionMask);
+            Debug.DrawRay(FacingPos, Vector2.right * (-1f) * Mathf.Abs(moveAmount.x), Color.green);
             if (collisionCheck)
             {
                 Debug.Log("collision left found:" + collisionCheck.point);
@@ -113,8 +113,8 @@ public class Character2DPlatformController : RaycastController
         else if (moveAmount.x > 0)
         {
             Debug.Log("checking right");
-            RaycastHit2D collisionCheckRight = Physics2D.Raycast(OtherFacingPos, Vector2.right * (+1f), 5f, CollisionMask);
-            Debug.DrawRay(OtherFacingPos, Vector2.right * (+1f) * 5f, Color.blue);
+            RaycastHit2D collisionCheckRight = Physics2D.Raycast(OtherFacingPos, Vector2.right * (+1f), Mathf.Abs(moveAmount.x), CollisionMask);
+            Debug.DrawRay(OtherFacingPos, Vector2.right * (+1f) * Mathf.Abs(moveAmount.x), Color.blue);
             if (collisionCheckRight)
             {
                 Debug.Log("collision right found:" + collisionCheckRight.point);
@@ -228,8 +228,11 @@ public class Character2DPlatformController : RaycastController
 
             if (hit)
             {
-                // Set by any vertical hit, above or below; it is never cleared in this class.
-                HasJumpAvailable = true;
+                // Set by a hit below; it is never cleared in this class.
+                if (directionY == -1)
+                {
+                    HasJumpAvailable = true;
+                }
                 if (hit.collider.tag == "Through")
                 {
                     // One-way platforms are passable from below and when the ray origin is inside
@@ -368,7 +371,7 @@ public class Character2DPlatformController : RaycastController
             {
                 // Pushes horizontally away from the steep face (sign of normal.x) by the remaining
                 // fall divided by tan(angle).
-                moveAmount.x = hit.normal.x * (Mathf.Abs(moveAmount.y) - hit.distance) / Mathf.Tan(slopeAngle * Mathf.Deg2Rad);
+                moveAmount.x = Mathf.Sign(hit.normal.x) * (Mathf.Abs(moveAmount.y) - hit.distance) / Mathf.Tan(slopeAngle * Mathf.Deg2Rad);
 
                 MyCollisionInfo.SlopeAngle = slopeAngle;
                 MyCollisionInfo.SlidingDownMaxSlope = true;

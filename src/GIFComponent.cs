@@ -103,6 +103,7 @@ public class GIFComponent : MonoBehaviour {
     /// </summary>
     public void Restart() {
         _isActive = true;
+        _currentLifeTime = 0f;
         FramesTimer = 0f;
         CurrentFrame = 0;
         if (IsUIElement) {

@@ -39,8 +39,7 @@ public class HorizontalMover : MonoBehaviour {
             {
                 _isMovingWest = false;
 
-                // On turning east the local x is set to 1.0 rather than to the target's x.
-                pos.x = 1.0f;
+                pos.x = TargetTransform.position.x;
                 transform.localPosition = pos;
 
                 _currentMovementVector.x = 1f;

@@ -196,7 +196,7 @@ public class Player2D : MonoBehaviour {
         }
         else {
             Debug.LogWarning("Hmm there was no below");
-            if(_controller.HasJumpAvailable == true) {
+            if(_controller.HasJumpAvailable == true && !_wallSliding) {
                 _controller.HasJumpAvailable = false;
                 if (_controller.MyCollisionInfo.SlidingDownMaxSlope == true) {
                     if (_directionalInput.x != -Mathf.Sign(_controller.MyCollisionInfo.SlopeNormal.x)) {

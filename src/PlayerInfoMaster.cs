@@ -130,6 +130,7 @@ public class PlayerInfoMaster : MonoBehaviour {
             Debug.Log(serverState);
             switch (serverState) {
                 case "Initialized":
+                    RetrievePlayer(MyLoginInfo.Email, false, false); // Update info.
                     GameManager.Instance.ActivateFullFade(null, null, 2, 1f); // Done!                   
                     break;
                 default:

@@ -40,7 +40,7 @@ public class PopupPopper : MonoBehaviour {
                 transform.localScale = new Vector3(xSize, xSize, xSize);
             }
         }
-        else {
+        else if (ShouldDeleteAfter) {
             _currentTimeForDelete += Time.unscaledDeltaTime;
             if (_currentTimeForDelete >= TimeTillDelete) { // Destroys self as soon as time is reached.
                 Destroy(gameObject);

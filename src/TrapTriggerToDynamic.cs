@@ -20,7 +20,8 @@ public class TrapTriggerToDynamic : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.gameObject.tag == "Player")
+		// Trigger events still reach a disabled script, so a kept trigger fires only while enabled.
+		if (other.gameObject.tag == "Player" && enabled)
 		{
 			// A block already at or below -200 is treated as having fallen, so the trigger does
 			// nothing.

@@ -23,10 +23,11 @@ public class WindWatcher : MonoBehaviour {
     public float _timer;
 
     public void ResetAll() {
-        // StopWind sets the current gusts fading and empties the list.
+        // StopWind sets the current gusts fading and empties the list, so a copy is destroyed.
+        var gusts = new List<WindBehaviour>(_currentWindBehaviours);
         StopWind();
 
-        foreach(var windBehaviour in _currentWindBehaviours) {
+        foreach(var windBehaviour in gusts) {
             Destroy(windBehaviour.gameObject);
         }
         _currentWindBehaviours.Clear();

@@ -307,11 +307,14 @@ public class LevelTests {
 
         Rigidbody2D mover = Find<Rigidbody2D>("HorizontalMover");
         bool west = false, east = false;
-        for (int i = 0; i < 40; i++) {
+        float last = mover.transform.position.x;
+        for (int i = 0; i < 80; i++) {
             PlayerLoop.Run(0.04f);
             west |= mover.velocity.x == -50f;
             east |= mover.velocity.x == 50f;
-            Assert.InRange(mover.transform.position.x, 0f, 41f);
+            Assert.InRange(mover.transform.position.x, -21f, 41f);
+            Assert.InRange(mover.transform.position.x - last, -2.1f, 2.1f);
+            last = mover.transform.position.x;
         }
         Assert.True(west && east);
     }

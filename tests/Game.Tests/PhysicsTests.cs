@@ -22,7 +22,7 @@ public class PhysicsTests {
         player.SetDirectionalInput(new Vector2(1, 0));
         PlayerLoop.Run(2f);
         float stoppedAt = player.transform.position.x;
-        Assert.InRange(stoppedAt, 25f, 32f);
+        Assert.Equal(40f - 5f - 3f, stoppedAt, 2);
         PlayerLoop.Run(1f);
         Assert.Equal(stoppedAt, player.transform.position.x);
         Assert.Equal(4f, player.transform.position.y, 3);
@@ -66,7 +66,9 @@ public class PhysicsTests {
         PlayerLoop.Run(0.1f);
 
         player.OnJumpInputDown();
-        PlayerLoop.Run(3f);
+        PlayerLoop.Run(0.2f);
+        Assert.False(player.GetComponent<Character2DPlatformController>().HasJumpAvailable);
+        PlayerLoop.Run(2.8f);
         Assert.Equal(26f, player.transform.position.y, 2);
 
         player.SetDirectionalInput(new Vector2(0, -1));
@@ -127,6 +129,31 @@ public class PhysicsTests {
         PlayerLoop.Run(2f);
         Assert.True(body.transform.position.y < -10f);
         Assert.Equal(BigGateState.HalfOpen, gate.CurrentGateState);
+    }
+
+    [Fact]
+    public void KeptTrapTriggerFiresOnlyOnce() {
+        Player2D player = null;
+        SwitchStaticToDynamic block = null;
+        PlayerLoop.Build(() => {
+            Level.Box("Ground", 0, -5, 400, 10);
+            block = Level.Box("TrapBlock", 60, 40, 10, 10).AddComponent<SwitchStaticToDynamic>();
+            block.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+            GameObject zone = Level.Box("TrapTrigger", 20, 10, 4, 20, 0, 0);
+            zone.GetComponent<BoxCollider2D>().isTrigger = true;
+            TrapTriggerToDynamic trap = zone.AddComponent<TrapTriggerToDynamic>();
+            trap.ShouldDestroyTrigger = false;
+            trap.SwitchToActivateDynamic = block;
+            player = Level.Player(0, 4);
+        });
+
+        for (int i = 0; i < 2; i++) {
+            player.transform.position = new Vector3(20, 4, 0);
+            PlayerLoop.Run(0.1f);
+            player.transform.position = new Vector3(0, 4, 0);
+            PlayerLoop.Run(0.1f);
+        }
+        Assert.False(block.IsCurrentlyStatic);
     }
 
     [Fact]

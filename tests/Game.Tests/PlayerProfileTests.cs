@@ -58,7 +58,7 @@ public class PlayerProfileTests : IDisposable {
     [Fact]
     public void NewAccountGetsDefaultsItsLibraryInitializedAndTheLevelLoads() {
         _master.RetrievePlayer("new@example.com", true);
-        PlayerLoop.Run(0.04f);
+        PlayerLoop.Run(0.1f);
         Assert.Equal(1, _master.MyWordsGameInfo.CurrentLevel);
         Assert.Equal(1, _master.MySkills.MagicLevel);
         Assert.Equal(1000, _master.MySkills.TotalMagicExperienceForLevelup);
@@ -67,6 +67,7 @@ public class PlayerProfileTests : IDisposable {
 
         PlayerLoop.Run(1.1f);
         Assert.Equal(2, PlayerLoop.SceneIndex);
+        Assert.Equal(0, _master.MyPokezInfo.CurrentRegion);
     }
 
     [Fact]

@@ -38,6 +38,11 @@ public class ScoreTests {
         Assert.True(popup != null);
         PlayerLoop.Run(0.06f);
         Assert.True(popup == null);
+
+        ScorePopManager.Instance.ScorePreviewPrefab.GetComponent<PopupPopper>().ShouldDeleteAfter = false;
+        ScorePopManager.Instance.PopupScore(new Vector2(10, 20), ScorePopType.AlignedLeft, 60);
+        PlayerLoop.Run(1f);
+        Assert.Equal("+60", GameObject.Find("ScorePreview(Clone)").GetComponent<Text>().text);
     }
 
     [Theory]

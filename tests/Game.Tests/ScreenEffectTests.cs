@@ -139,7 +139,7 @@ public class ScreenEffectTests {
     }
 
     [Fact]
-    public void GifWithALifetimeStopsOnItsFirstFrame() {
+    public void GifWithALifetimeStopsOnItsFirstFrameUntilRestarted() {
         var frames = new[] { new Sprite("A"), new Sprite("B"), new Sprite("C") };
         GIFComponent gif = null;
         PlayerLoop.Build(() => {
@@ -151,10 +151,14 @@ public class ScreenEffectTests {
         Assert.Same(frames[0], gif.GetComponent<Image>().sprite);
         PlayerLoop.Run(1f);
         Assert.Same(frames[0], gif.GetComponent<Image>().sprite);
+
+        gif.Restart();
+        PlayerLoop.Run(0.6f);
+        Assert.Same(frames[1], gif.GetComponent<Image>().sprite);
     }
 
     [Fact]
-    public void CharacterDriftsAgainstGravityAndRespawns() {
+    public void CharacterDriftsWithGravityOnlyAndRespawns() {
         Character2DController character = null;
         PlayerLoop.Build(() => {
             character = Engine.Make("Drifter", typeof(Character2DController)).GetComponent<Character2DController>();
@@ -162,7 +166,10 @@ public class ScreenEffectTests {
         });
 
         PlayerLoop.Run(1f);
-        Assert.Equal(4f + 9.81f, character.transform.localPosition.y, 2);
+        Assert.Equal(4f, character.transform.localPosition.y);
+        character.ControllerType = CharacterControllerType.WithGravity2WaysAndJump;
+        PlayerLoop.Run(1f);
+        Assert.Equal(4f - 9.81f, character.transform.localPosition.y, 2);
 
         character.Respawn();
         Assert.Equal(new Vector3(3, 4, 0), character.transform.localPosition);
