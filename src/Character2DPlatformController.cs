@@ -15,7 +15,7 @@ public class Character2DPlatformController : RaycastController
 
     /// <summary>
     /// Per-move collision state. Reset clears it at the start of every Move, but FaceDirection,
-    /// moveAmountOld and FallingThroughPlatform carry over between calls.
+    /// MoveAmountOld and FallingThroughPlatform carry over between calls.
     /// </summary>
     public struct CollisionInfo
     {
@@ -27,7 +27,7 @@ public class Character2DPlatformController : RaycastController
         public float SlopeAngle, SlopeAngleOld;
         public int FaceDirection;
 
-        public Vector2 moveAmountOld;
+        public Vector2 MoveAmountOld;
 
         public bool FallingThroughPlatform;
 
@@ -69,7 +69,7 @@ public class Character2DPlatformController : RaycastController
         UpdateRaycastOrigins();
 
         MyCollisionInfo.Reset();
-        MyCollisionInfo.moveAmountOld = moveAmount;
+        MyCollisionInfo.MoveAmountOld = moveAmount;
         PlayerInput = input;
 
         if (moveAmount.y < 0)
@@ -93,17 +93,15 @@ public class Character2DPlatformController : RaycastController
 
 
         Vector3 FacingPos = (Vector2)transform.localPosition;
-        FacingPos.x = FacingPos.x;
         Vector3 OtherFacingPos = (Vector2)transform.localPosition;
-        OtherFacingPos.x = OtherFacingPos.x;
 
         OtherFacingPos.y = OtherFacingPos.y - 0.5f;
 
         if (moveAmount.x < 0)
         {
             Debug.Log("checking left");
-            RaycastHit2D collisionCheck = Physics2D.Raycast(FacingPos, Vector2.right * (-1f), Mathf.Abs(moveAmount.x), CollisionMask);
-            Debug.DrawRay(FacingPos, Vector2.right * (-1f) * Mathf.Abs(moveAmount.x), Color.green);
+            RaycastHit2D collisionCheck = Physics2D.Raycast(FacingPos, Vector2.left, Mathf.Abs(moveAmount.x), CollisionMask);
+            Debug.DrawRay(FacingPos, Vector2.left * Mathf.Abs(moveAmount.x), Color.green);
             if (collisionCheck)
             {
                 Debug.Log("collision left found:" + collisionCheck.point);
@@ -113,8 +111,8 @@ public class Character2DPlatformController : RaycastController
         else if (moveAmount.x > 0)
         {
             Debug.Log("checking right");
-            RaycastHit2D collisionCheckRight = Physics2D.Raycast(OtherFacingPos, Vector2.right * (+1f), Mathf.Abs(moveAmount.x), CollisionMask);
-            Debug.DrawRay(OtherFacingPos, Vector2.right * (+1f) * Mathf.Abs(moveAmount.x), Color.blue);
+            RaycastHit2D collisionCheckRight = Physics2D.Raycast(OtherFacingPos, Vector2.right, Mathf.Abs(moveAmount.x), CollisionMask);
+            Debug.DrawRay(OtherFacingPos, Vector2.right * Mathf.Abs(moveAmount.x), Color.blue);
             if (collisionCheckRight)
             {
                 Debug.Log("collision right found:" + collisionCheckRight.point);
@@ -175,7 +173,7 @@ public class Character2DPlatformController : RaycastController
                     if (MyCollisionInfo.DescendingSlope)
                     {
                         MyCollisionInfo.DescendingSlope = false;
-                        moveAmount = MyCollisionInfo.moveAmountOld;
+                        moveAmount = MyCollisionInfo.MoveAmountOld;
                     }
                     float distanceToSlopeStart = 0;
                     // At the start of a new slope, move flat up to its foot, climb with only the
@@ -299,12 +297,12 @@ public class Character2DPlatformController : RaycastController
         // Keeps the full distance along the surface. Example: 1 unit on a 30° slope gives x ≈
         // 0.866 and y = 0.5.
         float moveDistance = Mathf.Abs(moveAmount.x);
-        float climbmoveAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
+        float climbMoveAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
 
         // If y already exceeds the climb amount, the body is jumping and the climb is skipped.
-        if (moveAmount.y <= climbmoveAmountY)
+        if (moveAmount.y <= climbMoveAmountY)
         {
-            moveAmount.y = climbmoveAmountY;
+            moveAmount.y = climbMoveAmountY;
             moveAmount.x = Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * moveDistance * Mathf.Sign(moveAmount.x);
             MyCollisionInfo.Below = true;
             MyCollisionInfo.ClimbingSlope = true;
@@ -346,9 +344,9 @@ public class Character2DPlatformController : RaycastController
                         if (hit.distance - SkinWidth <= Mathf.Tan(slopeAngle * Mathf.Deg2Rad) * Mathf.Abs(moveAmount.x))
                         {
                             float moveDistance = Mathf.Abs(moveAmount.x);
-                            float descendmoveAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
+                            float descendMoveAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
                             moveAmount.x = Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * moveDistance * Mathf.Sign(moveAmount.x);
-                            moveAmount.y -= descendmoveAmountY;
+                            moveAmount.y -= descendMoveAmountY;
 
                             MyCollisionInfo.SlopeAngle = slopeAngle;
                             MyCollisionInfo.DescendingSlope = true;
