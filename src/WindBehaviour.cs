@@ -35,27 +35,27 @@ public class WindBehaviour : MonoBehaviour {
     void Update() {
         if(IsActive == true) {
             Vector3 actualPos = transform.localPosition; 
-            Vector2 distance = (Vector2)(_targetPosition - new Vector2(actualPos.x, actualPos.y));
+            Vector2 distance = _targetPosition - new Vector2(actualPos.x, actualPos.y);
 
             var magnitude = distance.magnitude;
             if (magnitude < 0.01f) {
                 transform.localPosition = _targetPosition;
             }else {
-                transform.localPosition = Vector2.MoveTowards((Vector2)transform.localPosition, _targetPosition, MoveSpeed * Time.deltaTime);
+                transform.localPosition = Vector2.MoveTowards(transform.localPosition, _targetPosition, MoveSpeed * Time.deltaTime);
             }
 
             if (_shouldFade == true) {
-                Color fransparenka = _mySpriteRenderer.color;
+                Color fadeColor = _mySpriteRenderer.color;
                 // Fades at 0.8 alpha per second, so a fully opaque gust lasts 1.25 s.
-                fransparenka.a -= Time.deltaTime * _fadeSpeed;
-                if (fransparenka.a <= 0f) {
-                    fransparenka.a = 0f;
-                    _mySpriteRenderer.color = fransparenka;
+                fadeColor.a -= Time.deltaTime * _fadeSpeed;
+                if (fadeColor.a <= 0f) {
+                    fadeColor.a = 0f;
+                    _mySpriteRenderer.color = fadeColor;
                     // Destroy takes effect at the end of the frame, so the color write below still
                     // lands.
                     Destroy(this.gameObject);
                 }
-                _mySpriteRenderer.color = fransparenka;
+                _mySpriteRenderer.color = fadeColor;
             }
         }
     }
