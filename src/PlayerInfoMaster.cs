@@ -182,7 +182,6 @@ public class PlayerInfoMaster : MonoBehaviour {
             Debug.LogError("There was an error saving data: " + www.error);
         }
         else {
-            string data = www.text; // this is a GREAT little string helper!
             byte[] bytes = www.bytes; // Returns the contents of the fetched resource as raw binary data. 
                                       // Don't confuse this parsed representation with raw unparsed response data, 
                                       // which is also possibly available via the following WWW members: text, bytes, responseHeaders
@@ -215,9 +214,7 @@ public class PlayerInfoMaster : MonoBehaviour {
     /// </summary>
     /// <param name="xd"> The xmldocument holding player info. </param>
     void LoadPlayerInfo(XDocument xd) {
-        XDocument x = xd;
-
-        foreach (XElement pi in x.Elements()) {
+        foreach (XElement pi in xd.Elements()) {
             foreach (XElement piInfo in pi.Elements()) {
                 string elementName = piInfo.Name.ToString();
                 switch (elementName) {
@@ -261,8 +258,7 @@ public class PlayerInfoMaster : MonoBehaviour {
                         break;
                     // Setting Pokez info from correct tag.
                     case "PokezLibrary":
-                        int libVersion = int.Parse(piInfo.Attribute("Version").Value);
-                        MyPokezInfo.CurrentLibVersion = libVersion;
+                        MyPokezInfo.CurrentLibVersion = int.Parse(piInfo.Attribute("Version").Value);
                         MyPokezInfo.CurrentRegion = int.Parse(piInfo.Attribute("CurrentRegion").Value);
                         MyPokezInfo.CurrentExperience = int.Parse(piInfo.Attribute("CurrentExperience").Value);
 
