@@ -21,12 +21,10 @@ public class PlayerInput : MonoBehaviour {
     Player2D _player;
 
     Vector3 _initScale;
-    Player2D myPlayer2DElement;
 
     void Start() {
         _player = GetComponent<Player2D>();
         _initScale = transform.localScale;
-        myPlayer2DElement = _player.GetComponent<Player2D>();
 
         _myChar2DPlatformController = _player.GetComponent<Character2DPlatformController>();
     }
@@ -39,7 +37,7 @@ public class PlayerInput : MonoBehaviour {
     }
 
     private void EditorStuff() {
-        if (myPlayer2DElement.IsDeadOrPaused) {
+        if (_player.IsDeadOrPaused) {
             return;
         }
 
@@ -62,7 +60,7 @@ public class PlayerInput : MonoBehaviour {
     private void AndroidInputControl() {
         int halfWidth = Screen.width / 2;
 
-        if (myPlayer2DElement.IsDeadOrPaused) {
+        if (_player.IsDeadOrPaused) {
             return;
         }
 
@@ -120,9 +118,6 @@ public class PlayerInput : MonoBehaviour {
     /// object. Left wins when both directions are held.
     /// </summary>
     Vector2 GetInput() {
-        Vector3 rightRaycastPos = transform.localPosition;
-        rightRaycastPos.x += 3f;
-
         Vector3 leftRaycastPos = transform.localPosition;
         leftRaycastPos.x -= 3f;
         leftRaycastPos.y -= 0.5f;
@@ -149,7 +144,7 @@ public class PlayerInput : MonoBehaviour {
             // The hero then stays facing left and the storm offset below is skipped.
             if (CurrentLookState == -1) {
                 Debug.Log("Problem might occur");
-                RaycastHit2D hit = Physics2D.Raycast(leftRaycastPos, Vector2.right * 1f, 8f, _myChar2DPlatformController.CollisionMask);
+                RaycastHit2D hit = Physics2D.Raycast(leftRaycastPos, Vector2.right, 8f, _myChar2DPlatformController.CollisionMask);
 
                 if (hit && hit.distance != 0) {
                     Debug.Log("collision right found:" + hit.point);
