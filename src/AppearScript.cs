@@ -55,11 +55,9 @@ public class AppearScript : MonoBehaviour {
                 // The clamp catches overshoot within one frame so the object lands exactly on the
                 // target. Only the moving axis is clamped; the other keeps its HidingPos value.
                 if (tempPos.x <= _targetPos.x) {
-                    {
-                        tempPos.x = _targetPos.x;
-                        IsActive = false;
-                        Debug.Log("Snake appeared " + _targetPos);
-                    }
+                    tempPos.x = _targetPos.x;
+                    IsActive = false;
+                    Debug.Log("Snake appeared " + _targetPos);
                 }
 
                 transform.localPosition = tempPos;
@@ -67,11 +65,9 @@ public class AppearScript : MonoBehaviour {
             case DirectionAppearing.FromSouth:
                 tempPos.y += Time.deltaTime * _appearingSpeed;
                 if (tempPos.y >= _targetPos.y) {
-                    {
-                        tempPos.y = _targetPos.y;
-                        IsActive = false;
-                        Debug.Log("Snake appeared " + _targetPos);
-                    }
+                    tempPos.y = _targetPos.y;
+                    IsActive = false;
+                    Debug.Log("Snake appeared " + _targetPos);
                 }
 
                 transform.localPosition = tempPos;
@@ -79,11 +75,9 @@ public class AppearScript : MonoBehaviour {
             case DirectionAppearing.FromWest:
                 tempPos.x += Time.deltaTime * _appearingSpeed;
                 if (tempPos.x >= _targetPos.x) {
-                    {
-                        tempPos.x = _targetPos.x;
-                        IsActive = false;
-                        Debug.Log("Snake appeared " + _targetPos);
-                    }
+                    tempPos.x = _targetPos.x;
+                    IsActive = false;
+                    Debug.Log("Snake appeared " + _targetPos);
                 }
 
                 transform.localPosition = tempPos;
@@ -91,11 +85,9 @@ public class AppearScript : MonoBehaviour {
             case DirectionAppearing.FromNorth:
                 tempPos.y -= Time.deltaTime * _appearingSpeed;
                 if (tempPos.y <= _targetPos.y) {
-                    {
-                        tempPos.y = _targetPos.y;
-                        IsActive = false;
-                        Debug.Log("Snake appeared " + _targetPos);
-                    }
+                    tempPos.y = _targetPos.y;
+                    IsActive = false;
+                    Debug.Log("Snake appeared " + _targetPos);
                 }
 
                 transform.localPosition = tempPos;
