@@ -17,6 +17,8 @@ public class FadeInScreen : MonoBehaviour {
         _myImg = GetComponent<RawImage>();
     }
 
+    #endregion
+
     #region Runtime
 
     // Update is called once per frame
@@ -38,8 +40,6 @@ public class FadeInScreen : MonoBehaviour {
             _myImg.color = tempColor;
         }
     }
-
-    #endregion
 
     #endregion
 }
