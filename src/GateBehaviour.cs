@@ -10,7 +10,7 @@ public class GateBehaviour : MonoBehaviour
     private float _gateSpeed = 25f;
 
     [HideInInspector]
-    public GateState CurrenGateState;
+    public GateState CurrentGateState;
 
     private Vector3 _initLocalPos;
 
@@ -22,12 +22,12 @@ public class GateBehaviour : MonoBehaviour
 
     public void CloseGate()
     {
-        CurrenGateState = GateState.Closing;
+        CurrentGateState = GateState.Closing;
     }
 
     public void OpenGate()
     {
-        CurrenGateState = GateState.Opening;
+        CurrentGateState = GateState.Opening;
     }
 
     // Update is called once per frame
@@ -37,7 +37,7 @@ public class GateBehaviour : MonoBehaviour
 
         // Opening and closing only set the state; the movement happens here each frame until the
         // end height is reached, then the state returns to Idle.
-        switch (CurrenGateState)
+        switch (CurrentGateState)
         {
             case GateState.Idle:
                 //Do nothing
@@ -50,7 +50,7 @@ public class GateBehaviour : MonoBehaviour
                 if (pos.y <= 53.3f)
                 {
                     pos.y = 53.3f;
-                    CurrenGateState = GateState.Idle;
+                    CurrentGateState = GateState.Idle;
                 }
 
                 transform.localPosition = pos;
@@ -61,7 +61,7 @@ public class GateBehaviour : MonoBehaviour
                 if (pos.y >= _initLocalPos.y)
                 {
                     pos.y = _initLocalPos.y;
-                    CurrenGateState = GateState.Idle;
+                    CurrentGateState = GateState.Idle;
                 }
 
                 transform.localPosition = pos;
