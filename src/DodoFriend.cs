@@ -10,25 +10,25 @@ public class DodoFriend : MonoBehaviour
     private float _animationTime = 5f;
     private float _currentTimer;
 
-    private GIFComponent MyGifObject;
+    private GIFComponent _myGifObject;
 
     // Start is called before the first frame update
     void Start()
     {
-        MyGifObject = GetComponent<GIFComponent>();
+        _myGifObject = GetComponent<GIFComponent>();
     }
 
     void Update()
     {
         _currentTimer += Time.deltaTime;
 
-        if (MyGifObject.enabled)
+        if (_myGifObject.enabled)
         {
             if (_currentTimer >= _animationTime)
             {
                 _currentTimer = 0;
-                MyGifObject.ResetGIF();
-                MyGifObject.enabled = false;
+                _myGifObject.ResetGIF();
+                _myGifObject.enabled = false;
             }
         }
         else
@@ -36,8 +36,8 @@ public class DodoFriend : MonoBehaviour
             if (_currentTimer >= _timeInterval)
             {
                 _currentTimer = 0;
-                MyGifObject.Restart();
-                MyGifObject.enabled = true;
+                _myGifObject.Restart();
+                _myGifObject.enabled = true;
             }
         }
     }

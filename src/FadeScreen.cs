@@ -10,7 +10,7 @@ public class FadeScreen : MonoBehaviour {
 
     private float _fadeSpeed = 1.0f;
     private RawImage _myImg;
-    private int _NextSceneToLoad = -1;
+    private int _nextSceneToLoad = -1;
 
     #region Init
 
@@ -31,7 +31,7 @@ public class FadeScreen : MonoBehaviour {
         IsActive = true;
         // A speed of 1 gives about one second to darken and one to clear.
         _fadeSpeed = fadeSpeed;
-        _NextSceneToLoad = nextSceneToLoad;
+        _nextSceneToLoad = nextSceneToLoad;
     }
 
     #endregion
@@ -52,9 +52,9 @@ public class FadeScreen : MonoBehaviour {
                 _isBecomingDark = false;
                 // With a scene index the objects are not swapped; the load starts while the screen
                 // is fully dark.
-                if (_NextSceneToLoad != -1) {
+                if (_nextSceneToLoad != -1) {
                     _myImg.color = tempColor;
-                    SceneManager.LoadScene(_NextSceneToLoad);
+                    SceneManager.LoadScene(_nextSceneToLoad);
                 }
                 else {
                     // The swap happens while the screen is opaque, so the change is hidden before

@@ -13,7 +13,7 @@ public class GIFComponent : MonoBehaviour {
     public int CurrentFrame;
     public Sprite SpriteForReset;
     public Sprite[] GIFSprites;
-    private int _GIFLength;
+    private int _gifLength;
     private float _currentLifeTime;
 
     public float SecondsPerFrame;
@@ -26,7 +26,7 @@ public class GIFComponent : MonoBehaviour {
 
     // Use this for initialization
     private void Start() {
-        _GIFLength = GIFSprites.Length;
+        _gifLength = GIFSprites.Length;
         if (!ShouldBeInitActive) {
             _isActive = false;
         }
