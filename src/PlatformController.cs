@@ -212,7 +212,6 @@ public class PlatformController : RaycastController {
     void OnDrawGizmos() {
         if (LocalWaypoints != null) {
             Gizmos.color = Color.green;
-            float size = RayLength;
 
             for (int i = 0; i < LocalWaypoints.Length; i++) {
                 // In play mode this draws the frozen world waypoints; in the editor the crosses
