@@ -3,12 +3,12 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 
-//Need reference to player to call the press
+/// <summary>
+/// Forwards press and release of an on-screen button to the player input.
+/// </summary>
 public class MyJoystickButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
-    /// <summary>
-    /// Forwards press and release of an on-screen button to the player input.
-    /// </summary>
+    //Need reference to player to call the press
     public PlayerInput MyPlayerInput;
     public Sprite SelectedSprite;
     public Sprite UnselectedSprite;
