@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J16: GameManager.CreateColorString.
+// Coloured text from GameManager.CreateColorString.
 public class ColourTextTests {
     [Fact]
     public void WrapsTextInARichTextColourTag() {

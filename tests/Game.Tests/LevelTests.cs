@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J3 to J11, through the level scene that the start program builds.
+// The ten levels, through the level scene that the start program builds.
 public class LevelTests {
     readonly GameLevelsOverwatch _watch;
     readonly Player2D _player;

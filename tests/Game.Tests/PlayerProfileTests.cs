@@ -6,7 +6,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13: PlayerInfoMaster against the game server stand-in, started here on a free local port.
+// PlayerInfoMaster against the game server stand-in, started here on a free local port.
 public class PlayerProfileTests : IDisposable {
     readonly GameServer _server;
     readonly PlayerInfoMaster _master;

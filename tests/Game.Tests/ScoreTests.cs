@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J14 score popups and J15 score slider, on objects built as a caller would.
+// The score popups and the score slider, on objects built as a caller would.
 public class ScoreTests {
     public ScoreTests() => PlayerLoop.Reset();
 

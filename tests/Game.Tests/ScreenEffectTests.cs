@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J12: the screen effects, each on an object built as the scenes hold it.
+// The screen effects, each on an object built as the scenes hold it.
 public class ScreenEffectTests {
     public ScreenEffectTests() => PlayerLoop.Reset();
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J1 title and J2 intro story, through the scenes the start program builds.
+// The title screen and the intro story, through the scenes the start program builds.
 public class TitleAndIntroTests {
     public TitleAndIntroTests() {
         PlayerLoop.Reset();
