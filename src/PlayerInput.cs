@@ -67,11 +67,11 @@ public class PlayerInput : MonoBehaviour {
         Vector2 directionalInput = GetInput();
         _player.SetDirectionalInput(directionalInput);
         if (Input.touchCount > 0) {
-            var touch = Input.touches;
+            var touches = Input.touches;
             for (int index = 0; index < Input.touchCount; ++index) {
-                var touchPhase = touch[index].phase;
+                var touchPhase = touches[index].phase;
                 if (touchPhase == TouchPhase.Began) {
-                    if (touch[index].position.x <= halfWidth) {
+                    if (touches[index].position.x <= halfWidth) {
 
                     }
                     else {
